@@ -1,0 +1,49 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts afresh on the start's build scenes with "Player" loaded, before its first
+/// frame, as a new run of the game.
+/// </summary>
+public abstract class GameTest
+{
+    protected readonly SceneSettings settings;
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        VRWalk.enableFootstepsSounds = false;
+        Scenes.Register();
+        SceneManager.LoadScene("Player");
+        settings = GameObject.FindGameObjectWithTag("SceneSwitcher").GetComponent<SceneSettings>();
+    }
+
+    protected static GameObject Player => GameObject.FindGameObjectWithTag("Player");
+    protected static VRWalk Walk => Player.GetComponent<VRWalk>();
+    protected static TMP_Text MessageText => GameObject.FindGameObjectWithTag("Message").GetComponent<TMP_Text>();
+    protected static string Message => MessageText.text;
+    protected static Light SpotLight => GameObject.FindGameObjectWithTag("SpotLight").GetComponent<Light>();
+    protected static MeshRenderer Reticle => GameObject.FindGameObjectWithTag("Reticle").GetComponent<MeshRenderer>();
+    protected static string ActiveScene => SceneManager.GetActiveScene().name;
+
+    protected static void Run(float seconds) => Engine.Run(seconds);
+
+    protected static void Enter(Component trigger) =>
+        trigger.gameObject.SendMessage("OnTriggerEnter", Player.GetComponent<CharacterController>());
+
+    protected static void Exit(Component trigger) =>
+        trigger.gameObject.SendMessage("OnTriggerExit", Player.GetComponent<CharacterController>());
+
+    protected static T Add<T>(string name = "Object") where T : Component => new GameObject(name).AddComponent<T>();
+
+    protected static AudioSource Sound(string name = "Sound")
+    {
+        var sound = Add<AudioSource>(name);
+        sound.clip = Scenes.Clip(name, 30);
+        return sound;
+    }
+}
