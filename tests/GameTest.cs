@@ -40,6 +40,15 @@ public abstract class GameTest
 
     protected static T Add<T>(string name = "Object") where T : Component => new GameObject(name).AddComponent<T>();
 
+    /// <summary>The gaze target's SelectionFunctions, with its clips.</summary>
+    protected static SelectionFunctions Functions()
+    {
+        var functions = Add<SelectionFunctions>("Gaze");
+        functions.masterBedroomPlay = Scenes.Clip("MasterBedroom", 30);
+        functions.tape = Scenes.Clip("Tape", 30);
+        return functions;
+    }
+
     protected static AudioSource Sound(string name = "Sound")
     {
         var sound = Add<AudioSource>(name);
