@@ -37,7 +37,7 @@ public class ForestSwitcher : MonoBehaviour
             }
 
 
-            SceneManager.SetActiveScene(SceneManager.GetSceneAt(sceneIndex));
+            SceneManager.SetActiveScene(SceneManager.GetSceneByBuildIndex(sceneIndex));
         }
       
 

@@ -17,6 +17,7 @@ public abstract class GameTest
     {
         Engine.Reset();
         VRWalk.enableFootstepsSounds = false;
+        Random.InitState(1);
         Scenes.Register();
         SceneManager.LoadScene("Player");
         settings = GameObject.FindGameObjectWithTag("SceneSwitcher").GetComponent<SceneSettings>();
