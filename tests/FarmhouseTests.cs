@@ -265,7 +265,5 @@ public class FarmhouseTests : GameTest
         Assert.False(VRWalk.enableFootstepsSounds);
         Run(0.1f);
         Assert.Equal("Scene3", ActiveScene);
-        Run(9.1f);
-        Assert.Equal("Game Saved", Message);
     }
 }

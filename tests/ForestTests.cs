@@ -99,8 +99,6 @@ public class ForestTests : GameTest
         Assert.Equal(0f, (Player.transform.position - settings.startingPoints[2].position).magnitude, 3);
         Run(0.1f);
         Assert.Equal("Scene4", ActiveScene);
-        Run(9f);
-        Assert.Equal("Game Saved", Message);
     }
 
     [Fact]

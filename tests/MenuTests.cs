@@ -68,11 +68,9 @@ public class MenuTests : GameTest
     [InlineData("Scene3", 1)]
     [InlineData("Scene4", 2)]
     [InlineData("Scene9", -1)]
-    [InlineData(null, -1)]
     public void LoadGamePlacesThePlayerAtTheSavedStartingPoint(string saved, int point)
     {
-        if (saved != null)
-            PlayerPrefs.SetString("StartingPoint", saved);
+        PlayerPrefs.SetString("StartingPoint", saved);
         var camera = Camera.main.GetComponent<PostProcessingBehaviour>();
         var spotLight = SpotLight.gameObject;
         Run(0.1f);

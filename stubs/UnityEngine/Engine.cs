@@ -6,8 +6,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using UnityEngine.SceneManagement;
+
+// The tests read the objects in play, as Unity's editor shows the hierarchy.
+[assembly: InternalsVisibleTo("Tests")]
 
 namespace UnityEngine
 {
