@@ -14,13 +14,6 @@ public class FarmhouseTests : GameTest
         return door;
     }
 
-    static Transform Turned(float yaw)
-    {
-        var to = new GameObject("To").transform;
-        to.rotation = Quaternion.Euler(0, yaw, 0);
-        return to;
-    }
-
     [Fact]
     public void IntroPlaysItsChild2SecondsAfterStart()
     {
@@ -204,7 +197,7 @@ public class FarmhouseTests : GameTest
         Assert.True(room.woman.activeSelf);
         Assert.Equal("Bridge??", Message);
         Run(31.5f);
-        Assert.Equal(0f, (Player.transform.position - new Vector3(1009.2f, 2.266f, 41.877f)).magnitude, 3);
+        AssertAt(new Vector3(1009.2f, 2.266f, 41.877f), Player.transform);
         Assert.InRange(room.fadeMaterial.color.a, 0.9f, 1f);
         Run(12.4f);
         Assert.Equal("Scene2Woman", standing.lastPlayed);
@@ -213,7 +206,7 @@ public class FarmhouseTests : GameTest
         Assert.True(room.source.isPlaying);
         Run(4.5f);
         Assert.True(room.bridge == null);
-        Assert.Equal(0f, (Player.transform.position - new Vector3(-11.43f, 5.35f, -19.45f)).magnitude, 3);
+        AssertAt(new Vector3(-11.43f, 5.35f, -19.45f), Player.transform);
         Run(23.5f);
         Assert.Equal("GirlMove", girl.lastPlayed);
         Assert.Equal("What the hell was that??", Message);
@@ -261,7 +254,7 @@ public class FarmhouseTests : GameTest
         Assert.False(PlayerPrefs.HasKey("StartingPoint"));
         Run(0.2f);
         Assert.Equal("Scene3", PlayerPrefs.GetString("StartingPoint"));
-        Assert.Equal(0f, (Player.transform.position - settings.startingPoints[1].position).magnitude, 3);
+        AssertAt(settings.startingPoints[1].position, Player.transform);
         Assert.False(VRWalk.enableFootstepsSounds);
         Run(0.1f);
         Assert.Equal("Scene3", ActiveScene);

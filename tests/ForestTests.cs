@@ -9,9 +9,6 @@ using Xunit;
 /// <summary>Jobs 26 to 36: the old bridge, the forest and the end.</summary>
 public class ForestTests : GameTest
 {
-    static float Distance(Transform transform, float x, float y, float z) =>
-        (transform.position - new Vector3(x, y, z)).magnitude;
-
     [Fact]
     public void BridgeCreaksShowsTheWomansJumpAndGivesWalkingBack()
     {
@@ -55,8 +52,7 @@ public class ForestTests : GameTest
         gate.functions = Functions();
         gate.doorCreak = Sound("Creak");
         gate.door = new GameObject("Door");
-        gate.to = new GameObject("To").transform;
-        gate.to.rotation = Quaternion.Euler(0, 90, 0);
+        gate.to = Turned(90);
         gate.axe = new GameObject("Axe");
         gate.axe.AddComponent<BoxCollider>();
         var chop = gate.axe.AddComponent<Animator>();
@@ -71,10 +67,10 @@ public class ForestTests : GameTest
         gate.functions.PerformAction("Axe");
         Enter(gate);
         Run(1.1f);
-        Assert.Equal(0f, Distance(Player.transform, 40.34f, 1.44f, 41.461f), 3);
+        AssertAt(new Vector3(40.34f, 1.44f, 41.461f), Player.transform);
         Assert.Equal(180f, Player.transform.eulerAngles.y, 2);
         Assert.True(gate.axe.activeSelf && gate.axe.GetComponent<AudioSource>().isPlaying);
-        Assert.Equal(0f, Distance(gate.axe.transform, 40.34f, 1.44f, 41.461f), 3);
+        AssertAt(new Vector3(40.34f, 1.44f, 41.461f), gate.axe.transform);
         Assert.Null(gate.axe.GetComponent<BoxCollider>());
         Assert.Equal("Cut", chop.lastPlayed);
         Assert.False(Walk.enabled);
@@ -96,7 +92,7 @@ public class ForestTests : GameTest
         Assert.False(PlayerPrefs.HasKey("StartingPoint"));
         Run(0.2f);
         Assert.Equal("Scene4", PlayerPrefs.GetString("StartingPoint"));
-        Assert.Equal(0f, (Player.transform.position - settings.startingPoints[2].position).magnitude, 3);
+        AssertAt(settings.startingPoints[2].position, Player.transform);
         Run(0.1f);
         Assert.Equal("Scene4", ActiveScene);
     }
@@ -114,12 +110,12 @@ public class ForestTests : GameTest
         Assert.True(start.tension.isPlaying);
         Assert.False(Walk.enabled);
         Run(2f);
-        Assert.Equal(0f, Distance(Player.transform, 118.8f, 1.227f, 113.83f), 3);
+        AssertAt(new Vector3(118.8f, 1.227f, 113.83f), Player.transform);
         Run(10f);
-        Assert.Equal(0f, Distance(Player.transform, 232f, 2.17f, 69.71f), 3);
+        AssertAt(new Vector3(232f, 2.17f, 69.71f), Player.transform);
         Assert.True(start.police == null);
         Run(10.5f);
-        Assert.Equal(0f, Distance(Player.transform, 84.114f, 3.69f, 40.81f), 3);
+        AssertAt(new Vector3(84.114f, 3.69f, 40.81f), Player.transform);
         Assert.False(Walk.enabled);
         Run(2f);
         Assert.True(Walk.enabled);

@@ -39,6 +39,17 @@ public abstract class GameTest
     protected static void Exit(Component trigger) =>
         trigger.gameObject.SendMessage("OnTriggerExit", Player.GetComponent<CharacterController>());
 
+    protected static void AssertAt(Vector3 expected, Transform transform) =>
+        Assert.Equal(0f, (transform.position - expected).magnitude, 3);
+
+    /// <summary>A target transform turned by yaw degrees.</summary>
+    protected static Transform Turned(float yaw)
+    {
+        var to = new GameObject("To").transform;
+        to.rotation = Quaternion.Euler(0, yaw, 0);
+        return to;
+    }
+
     protected static T Add<T>(string name = "Object") where T : Component => new GameObject(name).AddComponent<T>();
 
     /// <summary>The gaze target's SelectionFunctions, with its clips.</summary>

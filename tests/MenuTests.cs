@@ -78,7 +78,7 @@ public class MenuTests : GameTest
         settings.LoadGame();
 
         var expected = point < 0 ? start : settings.startingPoints[point].position;
-        Assert.Equal(0f, (Player.transform.position - expected).magnitude, 3);
+        AssertAt(expected, Player.transform);
         Assert.Same(point < 0 ? null : settings.profiles[point], camera.profile);
         Assert.Equal(point != 2, spotLight.activeSelf);
         Assert.Equal(point == 0 ? 15f : 3f, settings.fadeOutTime);
