@@ -36,10 +36,7 @@ public class FarmhouseTests : GameTest
         garage.to = Turned(90);
         Run(0.1f);
         garage.function.garageKeysTaken = false;
-        Enter(garage);
-        Assert.Equal("Locked!", Message);
-        Exit(garage);
-        Assert.Equal("", Message);
+        AssertSaysWhileInside(garage, "Locked!");
 
         garage.function.PerformAction("GarageKeys");
         Enter(garage);
@@ -91,11 +88,8 @@ public class FarmhouseTests : GameTest
     {
         var room = Add<LivingRoom>("LivingRoom");
         room.chair = Door().gameObject;
-        Enter(room);
-        Assert.Equal("Escape convict murders woman and child.", Message);
+        AssertSaysWhileInside(room, "Escape convict murders woman and child.");
         Assert.True(room.chair.GetComponent<GvrAudioSource>().isPlaying);
-        Exit(room);
-        Assert.Equal("", Message);
         Enter(room);
         Assert.Equal("", Message);
     }
@@ -166,11 +160,8 @@ public class FarmhouseTests : GameTest
     {
         var chair = Add<RockingChair>("RockingChair");
         chair.door = Sound("Knock").gameObject;
-        Enter(chair);
+        AssertSaysWhileInside(chair, "Hello?");
         Assert.True(chair.door.GetComponent<AudioSource>().isPlaying);
-        Assert.Equal("Hello?", Message);
-        Exit(chair);
-        Assert.Equal("", Message);
         Enter(chair);
         Assert.Equal("", Message);
     }
@@ -241,10 +232,7 @@ public class FarmhouseTests : GameTest
         gate.doorCreak = Sound("Creak");
         VRWalk.enableFootstepsSounds = true;
         Run(2.1f);
-        Enter(gate);
-        Assert.Equal("You don't have the keys", Message);
-        Exit(gate);
-        Assert.Equal("", Message);
+        AssertSaysWhileInside(gate, "You don't have the keys");
 
         gate.functions.PerformAction("OutKeys");
         Enter(gate);

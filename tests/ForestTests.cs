@@ -59,10 +59,7 @@ public class ForestTests : GameTest
         gate.axe.AddComponent<AudioSource>().clip = Scenes.Clip("Chop", 10);
         gate.axe.SetActive(false);
         Run(0.1f);
-        Enter(gate);
-        Assert.Equal("Locked!", Message);
-        Exit(gate);
-        Assert.Equal("", Message);
+        AssertSaysWhileInside(gate, "Locked!");
 
         gate.functions.PerformAction("Axe");
         Enter(gate);

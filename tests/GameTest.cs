@@ -39,6 +39,15 @@ public abstract class GameTest
     protected static void Exit(Component trigger) =>
         trigger.gameObject.SendMessage("OnTriggerExit", Player.GetComponent<CharacterController>());
 
+    /// <summary>Enters the trigger, expects the message, leaves and expects it cleared.</summary>
+    protected static void AssertSaysWhileInside(Component trigger, string text)
+    {
+        Enter(trigger);
+        Assert.Equal(text, Message);
+        Exit(trigger);
+        Assert.Equal("", Message);
+    }
+
     protected static void AssertAt(Vector3 expected, Transform transform) =>
         Assert.Equal(0f, (transform.position - expected).magnitude, 3);
 
