@@ -61,8 +61,7 @@ namespace UnityEngine
     /// <summary>main is the enabled Camera on an active object tagged "MainCamera".</summary>
     public class Camera : Behaviour
     {
-        public static Camera main => Engine.objects
-            .Where(o => o.tag == "MainCamera" && o.activeInHierarchy)
+        public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera")
             .Select(o => o.GetComponent<Camera>())
             .FirstOrDefault(c => c != null && c.enabled);
     }

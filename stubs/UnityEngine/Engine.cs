@@ -101,8 +101,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Running() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-        static bool Live(MonoBehaviour behaviour) =>
-            !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+        static bool Live(MonoBehaviour behaviour) => behaviour.enabled && Alive(behaviour);
 
         internal static void Awake(MonoBehaviour behaviour)
         {
