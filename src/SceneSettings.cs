@@ -76,6 +76,8 @@ public class SceneSettings : MonoBehaviour
 		seq[3].text = string.Empty;
 		yield return new WaitForSeconds(4);
 		intro.transform.Find("Tension").GetComponent<AudioSource>().Play();
+		// Hiding the tapes stops their sounds, so Tension leaves them first to play on.
+		intro.transform.Find("Tension").SetParent(null);
 		intro.SetActive(false);
 		placeMobile.SetActive(true);
 	}
@@ -212,8 +214,7 @@ public class SceneSettings : MonoBehaviour
 		{
 			color.a = asyncOperation.progress;
 			fadeMaterial.color = color;
-			if (asyncOperation.progress == 0.9f)
-				yield return null;
+			yield return null;
 		}
 
 		// The old scene is still active here, so it is unloaded before the new one is made active.

@@ -34,6 +34,7 @@ public class MenuTests : GameTest
         var tapes = GameObject.FindGameObjectWithTag("Tapes");
         AudioSource Tape(string name) => tapes.transform.Find(name).GetComponent<AudioSource>();
         bool Cut(int n) => settings.introSequence.transform.Find("Cut" + n).gameObject.activeSelf;
+        var tension = Tape("Tension");
         Run(0.1f);
         settings.NewGame();
         Assert.Equal("Scene2", settings.startingPointName);
@@ -57,8 +58,8 @@ public class MenuTests : GameTest
         Assert.True(tapes.activeSelf);
         Assert.False(settings.placeMobile.activeSelf);
         Engine.Run(0.6f, 0.05f);
-        Assert.True(Tape("Tension").isPlaying);
-        Assert.False(tapes.activeSelf);
+        Assert.True(tension.isPlaying);
+        Assert.False(tapes.activeSelf || Tape("Darkness").isPlaying);
         Assert.True(settings.placeMobile.activeSelf);
         Assert.Equal(settings.seq[4].text.Length, settings.seq[4].maxVisibleCharacters);
     }

@@ -63,7 +63,13 @@ namespace UnityEngine
             if (!was && activeInHierarchy)
                 Engine.Awaken(this);
             else if (was && !activeInHierarchy)
+            {
                 Engine.StopCoroutines(this);
+                // A deactivated object's sounds stop, as Unity's AudioSource does when disabled.
+                foreach (var go in Engine.objects.Where(o => !o.activeInHierarchy))
+                    foreach (var source in go.components.OfType<AudioSource>())
+                        source.Stop();
+            }
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
