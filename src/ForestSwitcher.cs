@@ -26,17 +26,7 @@ public class ForestSwitcher : MonoBehaviour
         AsyncOperation asyncOperation = SceneManager.LoadSceneAsync(sceneIndex, LoadSceneMode.Additive);
         while (!asyncOperation.isDone)
         {
-            if (asyncOperation.progress == 0.9f)
-            {
-                
-                yield return null;
-
-
-
-
-            }
-
-
+            yield return null;
             SceneManager.SetActiveScene(SceneManager.GetSceneByBuildIndex(sceneIndex));
         }
       
