@@ -34,8 +34,8 @@ public class SelectionFunctions : MonoBehaviour {
         ring = GameObject.FindGameObjectWithTag("Ring");
         stepTime = 2f;
         message = GameObject.FindGameObjectWithTag("Message");
-        // Garage keys begin as already taken.
-        garageKeysTaken = true;
+        // Garage keys begin as not taken; PerformAction("GarageKeys") takes them.
+        garageKeysTaken = false;
     }
 
     void AddToDictionary()

@@ -35,7 +35,6 @@ public class FarmhouseTests : GameTest
         garage.door = Door().gameObject;
         garage.to = Turned(90);
         Run(0.1f);
-        garage.function.garageKeysTaken = false;
         AssertSaysWhileInside(garage, "Locked!");
 
         garage.function.PerformAction("GarageKeys");
