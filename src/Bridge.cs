@@ -14,6 +14,7 @@ public class Bridge : MonoBehaviour {
     public AudioSource bang;
     public GameObject police;
     GameObject message;
+    bool played;
     // Use this for initialization
     void Start () {
         message = GameObject.FindGameObjectWithTag("Message");
@@ -21,10 +22,10 @@ public class Bridge : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other)
     {
-        // There is no once-only flag, so re-entering the trigger runs the scene again and starts
-        // another coroutine alongside the first.
-        if(other.CompareTag("Player"))
+        // The scene plays on the first entry only.
+        if(other.CompareTag("Player") && !played)
         {
+            played = true;
             creak.Play();
             woman.SetActive(true);
             message.GetComponent<TMP_Text>().text = "Hello?";

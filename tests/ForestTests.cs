@@ -10,7 +10,7 @@ using Xunit;
 public class ForestTests : GameTest
 {
     [Fact]
-    public void BridgeCreaksShowsTheWomansJumpAndGivesWalkingBack()
+    public void BridgeCreaksShowsTheWomansJumpAndGivesWalkingBackOnce()
     {
         var bridge = Add<Bridge>("Bridge");
         bridge.creak = Sound("Creak");
@@ -43,6 +43,9 @@ public class ForestTests : GameTest
         Assert.True(Walk.enabled);
         Exit(bridge);
         Assert.False(bridge.creak.isPlaying);
+        Enter(bridge);
+        Assert.False(bridge.creak.isPlaying || bridge.woman.activeSelf);
+        Assert.True(Walk.enabled);
     }
 
     [Fact]
