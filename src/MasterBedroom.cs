@@ -20,11 +20,12 @@ public class MasterBedroom : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Any collider leaving turns occlusion back on, not only the player.
+	/// The player leaving turns occlusion back on.
 	/// </summary>
 	private void OnTriggerExit(Collider other)
     {
-		bed.GetComponent<GvrAudioSource>().occlusionEnabled = true;
+		if (other.CompareTag("Player"))
+			bed.GetComponent<GvrAudioSource>().occlusionEnabled = true;
 	}
 
 	private IEnumerator Scare()

@@ -32,11 +32,11 @@ public class ShowMessage : MonoBehaviour {
 
     private void OnTriggerExit(Collider other)
     {
-        // Unlike OnTriggerEnter, this has no Player tag check, so any collider leaving the trigger
-        // clears the message and turns walking back on.
-        message.GetComponent<TMP_Text>().text = string.Empty;
-        GameObject.FindGameObjectWithTag("Player").GetComponent<VRWalk>().enabled = true;
-        GameObject.FindGameObjectWithTag("Reticle").GetComponent<MeshRenderer>().enabled = false;
-        
+        if(other.CompareTag("Player"))
+        {
+            message.GetComponent<TMP_Text>().text = string.Empty;
+            GameObject.FindGameObjectWithTag("Player").GetComponent<VRWalk>().enabled = true;
+            GameObject.FindGameObjectWithTag("Reticle").GetComponent<MeshRenderer>().enabled = false;
+        }
     }
 }
