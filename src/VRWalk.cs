@@ -64,9 +64,9 @@ public class VRWalk : MonoBehaviour
     {
         if (controller.velocity.sqrMagnitude > 0)
         {
-            // E.g. speed 5, velocity 5, fixedDeltaTime 0.02: +0.2 per frame, so with
-            // m_StepInterval 14 a step every 70 frames.
-            m_StepCycle += (controller.velocity.magnitude + (speed * (m_IsWalking ? 1f : m_RunstepLenghten))) * Time.fixedDeltaTime;
+            // Runs from Update, so it grows by the frame's deltaTime. E.g. speed 5, velocity 5,
+            // 0.02 s frames: +0.2 per frame, so with m_StepInterval 14 a step every 1.4 s.
+            m_StepCycle += (controller.velocity.magnitude + (speed * (m_IsWalking ? 1f : m_RunstepLenghten))) * Time.deltaTime;
         }
 
         if (!(m_StepCycle > m_NextStep))
@@ -82,7 +82,8 @@ public class VRWalk : MonoBehaviour
     private void PlayFootStepAudio()
     {
 
-        int n = UnityEngine.Random.Range(1, m_FootstepSounds.Length);
+        // With a single clip the range gives 1, which wraps to 0.
+        int n = UnityEngine.Random.Range(1, m_FootstepSounds.Length) % m_FootstepSounds.Length;
         gvrAudio.clip = m_FootstepSounds[n];
         gvrAudio.PlayOneShot(gvrAudio.clip);
 
