@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15 to 25: the farmhouse's triggers (Scene2).</summary>
+/// <summary>The farmhouse's triggers (Scene2).</summary>
 public class FarmhouseTests : GameTest
 {
     static T Child<T>(GameObject parent, string name) where T : Component =>

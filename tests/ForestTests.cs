@@ -6,7 +6,7 @@ using UnityEngine.PostProcessing;
 using UnityEngine.VR;
 using Xunit;
 
-/// <summary>Jobs 26 to 36: the old bridge, the forest and the end.</summary>
+/// <summary>The old bridge, the forest and the end.</summary>
 public class ForestTests : GameTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 7 to 14: gaze selection, item actions, hints and walking.</summary>
+/// <summary>Gaze selection, item actions, hints and walking.</summary>
 public class GazeWalkTests : GameTest
 {
     [Theory]

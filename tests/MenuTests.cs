@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.VR;
 using Xunit;
 
-/// <summary>Jobs 1 to 6: SceneSettings on the object tagged SceneSwitcher.</summary>
+/// <summary>SceneSettings on the object tagged SceneSwitcher.</summary>
 public class MenuTests : GameTest
 {
     GameObject Menu(string path) => settings.menu.transform.Find(path).gameObject;

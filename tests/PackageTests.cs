@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.PostProcessing;
 using Xunit;
 
-/// <summary>Jobs 37 to 39: the package examples.</summary>
+/// <summary>The package examples.</summary>
 public class PackageTests : GameTest
 {
     static readonly Color yellow = new Color(1, 1, 0, 1);
