@@ -22,7 +22,6 @@ public class ForestSwitcher : MonoBehaviour
     public IEnumerator ChangeScene()
     {
         Scene oldScene = SceneManager.GetActiveScene();
-        Camera oldCamera = Camera.main;
         AsyncOperation asyncOperation = SceneManager.LoadSceneAsync(sceneIndex, LoadSceneMode.Additive);
         while (!asyncOperation.isDone)
         {

@@ -203,8 +203,6 @@ public class SceneSettings : MonoBehaviour
 
 	public IEnumerator ChangeScene()
 	{
-		var oldScene = SceneManager.GetActiveScene();
-		var oldCamera = Camera.main;
 		fadeOutElapsedTime = 0f;
 
 		// Additive, so this scene stays visible while the next one loads.
