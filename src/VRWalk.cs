@@ -37,8 +37,8 @@ public class VRWalk : MonoBehaviour
     void Update()
     {
         // Euler x grows when looking down; walking happens only at a 15-30 degree downward tilt.
-        var yRotation = vrHead.transform.eulerAngles.x;
-        if (yRotation > 15 && yRotation < 30)
+        var xRotation = vrHead.eulerAngles.x;
+        if (xRotation > 15 && xRotation < 30)
             shouldWalk = true;
 
         else
