@@ -44,8 +44,8 @@ public class KidsRoom : MonoBehaviour
         yield return new WaitForSeconds(12);
         // "Standing" must be a child of woman; it is moved into view before its sound and
         // animation play.
-        woman.transform.Find("Standing").transform.localPosition = new Vector3(-10f, 3.827f,-19.396f);
-        woman.transform.Find("Standing").transform.localRotation = Quaternion.Euler(0, 90, 0);
+        woman.transform.Find("Standing").localPosition = new Vector3(-10f, 3.827f,-19.396f);
+        woman.transform.Find("Standing").localRotation = Quaternion.Euler(0, 90, 0);
         woman.transform.Find("Standing").GetComponent<GvrAudioSource>().Play();
 
         yield return new WaitForSeconds(4);

@@ -132,10 +132,10 @@ public class PianoRoom : MonoBehaviour {
         // seconds.
         while (shouldFlicker)
         {
-            light.GetComponent<Light>().enabled = true;
-            light.GetComponent<Light>().intensity = Random.Range(minLightIntensity, maxLightIntensity);
+            light.enabled = true;
+            light.intensity = Random.Range(minLightIntensity, maxLightIntensity);
             yield return new WaitForSeconds(Random.Range(minFlickerSpeed, maxFlickerSpeed));
-            light.GetComponent<Light>().enabled = false;
+            light.enabled = false;
             yield return new WaitForSeconds(Random.Range(minFlickerSpeed, maxFlickerSpeed));
         }
     }

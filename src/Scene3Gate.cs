@@ -68,7 +68,7 @@ public class Scene3Gate : MonoBehaviour {
         GameObject.FindGameObjectWithTag("Player").GetComponent<VRWalk>().enabled = true;
         openDoor = true;
         // The axe is destroyed only after the 4-second chop sound has been stopped.
-        Destroy(axe.gameObject);
+        Destroy(axe);
         doorCreak.Play();
         print("Opening the door");
         yield return null;

@@ -95,7 +95,7 @@ public class SceneSettings : MonoBehaviour
 
 		if (PlayerPrefs.HasKey("StartingPoint"))
 		{
-			menu.transform.Find("Layer2").transform.Find("LoadGame").GetComponent<Button>().interactable = true;
+			menu.transform.Find("Layer2").Find("LoadGame").GetComponent<Button>().interactable = true;
 		}
 		yield return new WaitForSeconds(2f);
 		menu.transform.Find("Logo").gameObject.SetActive(false);
