@@ -68,7 +68,7 @@ public class ExampleWheelController : MonoBehaviour
     void Start()
     {
         m_Rigidbody = GetComponent<Rigidbody>();
-        // Raised so the wheel can spin faster; forwardAmount is scaled against this same 100.
+        // Raised so the wheel can spin faster; forwardAmount is scaled against this limit.
         m_Rigidbody.maxAngularVelocity = 100;
     }
 
@@ -84,7 +84,7 @@ public class ExampleWheelController : MonoBehaviour
         }
         // Up arrow adds negative x torque, so the sign flip makes forward spin positive; -20 rad/s
         // gives 0.2, and the clamp caps it at ±0.25.
-        float forwardAmount = -m_Rigidbody.angularVelocity.x / 100;
+        float forwardAmount = -m_Rigidbody.angularVelocity.x / m_Rigidbody.maxAngularVelocity;
         if (motionVectorRenderer)
         {
             motionVectorRenderer.material.SetFloat(Uniforms._MotionAmount, Mathf.Clamp(forwardAmount, -0.25f, 0.25f));
