@@ -65,11 +65,17 @@ namespace UnityEngine
             else if (was && !activeInHierarchy)
             {
                 Engine.StopCoroutines(this);
-                // A deactivated object's sounds stop, as Unity's AudioSource does when disabled.
-                foreach (var go in Engine.objects.Where(o => !o.activeInHierarchy))
-                    foreach (var source in go.components.OfType<AudioSource>())
-                        source.Stop();
+                StopSounds();
             }
+        }
+
+        /// <summary>A deactivated object's sounds stop, its children's too, as Unity's AudioSource does when disabled.</summary>
+        void StopSounds()
+        {
+            foreach (var source in components.OfType<AudioSource>())
+                source.Stop();
+            foreach (var child in transform.children)
+                child.gameObject.StopSounds();
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
